@@ -180,7 +180,7 @@ namespace BaltieProject
             this.Panel.SkyBox = new XSkyBox(new XBoxTextures(typeof(XSkyBox), "SGPRTL.Images.SkyBox.jpg"));
             this.Panel.ViewportController.Animate(XViewportMouseControllerState.CreateDgr(this.Panel.ViewportController.State.Center, 15, this.Panel.ViewportController.State.YawAngle, this.Panel.ViewportController.State.PitchAngle), 0);
             // The count is shown before the train is built so the text is visible while it leaves.
-            this.Panel.TextArea2D.AddText("Správně jsi odpověděl na " + PočetVagonů + " otázky," + "proto odjíždí " + PočetVagonů + " vagony.", XFontUtility.CreateFont("Microsoft Sans Serif", 27.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255), 0, 0);
+            this.Panel.TextArea2D.AddText("Správně jsi odpověděl na " + PočetVagonů + " otázky, " + "proto odjíždí " + PočetVagonů + " vagony.", XFontUtility.CreateFont("Microsoft Sans Serif", 27.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255), 0, 0);
             VytvořeníVlaku();
 
             // Only the first PočetVagonů wagons get a velocity. The others stay on the track.
