@@ -64,14 +64,27 @@ namespace SGP.XSpace
             thread.Start();
         }
 
+        static Thread[] OtherAnimationThreads()
+        {
+            lock (AnimationThreads)
+                return AnimationThreads.Where(thread => thread != Thread.CurrentThread).ToArray();
+        }
+
         /// <summary>Waits for the animation threads other than the calling one.</summary>
         public static void JoinAnimationThreads()
         {
-            Thread[] others;
-            lock (AnimationThreads)
-                others = AnimationThreads.Where(thread => thread != Thread.CurrentThread).ToArray();
-            foreach (Thread thread in others)
+            foreach (Thread thread in OtherAnimationThreads())
                 thread.Join();
+        }
+
+        /// <summary>
+        /// Ends the animation threads other than the calling one, when their window closes. A thread
+        /// abort passes through the empty catch blocks of an animation, which ends it quietly.
+        /// </summary>
+        internal static void AbortAnimationThreads()
+        {
+            foreach (Thread thread in OtherAnimationThreads())
+                thread.Abort();
         }
 
         /// <summary>The engine loads its art by relative names; a missing file fails as it would there.</summary>
@@ -199,8 +212,17 @@ namespace SGP.Baltie
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
+            // Closed from the animation thread (Application.Exit): the form closes on its own thread
+            // instead, where its message loop ends with it.
+            if (InvokeRequired)
+            {
+                e.Cancel = true;
+                BeginInvoke((MethodInvoker)Close);
+                return;
+            }
             base.OnFormClosing(e);
             Panel.Close();
+            SGP.XSpace.XSpace.AbortAnimationThreads();
         }
     }
 }
