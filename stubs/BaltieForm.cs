@@ -152,21 +152,18 @@ namespace SGP.Baltie
     /// <summary>The wizard of the scene, who conjures models into the world.</summary>
     public class Baltie : XSprite
     {
-        readonly XSprite world;
+        readonly XPrimitives primitives;
 
-        internal Baltie(XSprite world) : base("Baltie", Color.Empty, null)
+        internal Baltie(XPrimitives primitives) : base("Baltie", Color.Empty, null)
         {
-            this.world = world;
+            this.primitives = primitives;
         }
 
         public int Direction { get; set; }
 
         public XSprite Conjure(string model, float x, float y, float z)
         {
-            XSprite sprite = new XSprite("Model", Color.Empty, SGP.XSpace.XSpace.Load(model));
-            sprite.SetPosition(x, y, z);
-            world.Add(sprite);
-            return sprite;
+            return primitives.Add(new XSprite("Model", Color.Empty, SGP.XSpace.XSpace.Load(model)), x, y, z);
         }
     }
 
@@ -189,7 +186,7 @@ namespace SGP.Baltie
 
         public void PrepareBaltieSprite()
         {
-            Baltie = new Baltie(World);
+            Baltie = new Baltie(Panel.Primitives);
             World.Add(Baltie);
             BaltieSpace.Balties.Add(Baltie);
         }

@@ -100,7 +100,8 @@ namespace SGP.XSpace
             this.world = world;
         }
 
-        XSprite Add(XSprite sprite, float x, float y, float z)
+        /// <summary>Puts the sprite into the world at x, y, z.</summary>
+        internal XSprite Add(XSprite sprite, float x, float y, float z)
         {
             sprite.SetPosition(x, y, z);
             world.Add(sprite);
