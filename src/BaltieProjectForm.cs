@@ -164,7 +164,7 @@ namespace BaltieProject
             this.Panel.WaitForKey(5);
             this.Panel.TextArea2D.Clear();
             //Třetí příklad
-            KruhDoTrojúhleníka();
+            KruhDoTrojúhelníku();
             //Třetí příklad - konec
             this.Panel.TextArea2D.Clear();
             this.BaltieSpace.AudioTable[1].Stop();
@@ -343,7 +343,7 @@ namespace BaltieProject
             Odhaz2.SetScale(0);
         }
 
-        void KruhDoTrojúhleníka()
+        void KruhDoTrojúhelníku()
         {
             this.Panel.TextArea2D.AddText("   Zadej délku strany trojúhelníka a. 4<a<9", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular));
             float KDTstranaa;
