@@ -281,17 +281,17 @@ namespace BaltieProject
             this.Panel.TextArea2D.AddText("   Zadej délku strany krychle a. 2<a<6", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular));
             float KDKkrychle;
             KDKkrychle = ZadáváníDélkyStranyKrychle(); //Délka strany krychle
-            float DiagonalaKrychle;
+            float PoloměrOpsanéKoule;
             // This is half the space diagonal, the radius of the sphere through all eight corners.
             // For a = 4 it is 4·1.732/2 ≈ 3.46. The cube fits only if the shown sphere radius
             // reaches this value.
-            DiagonalaKrychle = Convert.ToSingle((KDKkrychle * Math.Sqrt(3)) / 2); //Zde se koná výpočet délky polohoměru kolem krychle
+            PoloměrOpsanéKoule = Convert.ToSingle((KDKkrychle * Math.Sqrt(3)) / 2); //Zde se koná výpočet poloměru koule opsané krychli
             float PoměrPolomeru;
             PoměrPolomeru = Convert.ToSingle(RandomGenerator.Next(0, 20) / 10f);
             float PoloměrZáchytu;
-            // The shown radius spans diagonal - 1 to diagonal + 0.9. For a = 4 that is about 2.46
+            // The shown radius spans that radius - 1 to that radius + 0.9. For a = 4 that is about 2.46
             // to 4.36.
-            PoloměrZáchytu = DiagonalaKrychle - 1 + PoměrPolomeru;
+            PoloměrZáchytu = PoloměrOpsanéKoule - 1 + PoměrPolomeru;
             if (PoloměrZáchytu <= 0)
             {
                 PoloměrZáchytu = PoloměrZáchytu * (-1);
@@ -312,11 +312,11 @@ namespace BaltieProject
                 this.Panel.TextArea2D.AddText(" ano", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                 // Here the comparison is reversed from the sphere-in-cube task. A larger target
                 // radius means the cube fits, and equality counts as fitting.
-                if (DiagonalaKrychle > PoloměrZáchytu)
+                if (PoloměrOpsanéKoule > PoloměrZáchytu)
                 {
                     this.Panel.TextArea2D.AddText(", ale není to pravda.", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                 }
-                if (DiagonalaKrychle <= PoloměrZáchytu)
+                if (PoloměrOpsanéKoule <= PoloměrZáchytu)
                 {
                     this.Panel.TextArea2D.AddText(". A je to pravda!", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                     PočetVagonů += 1;
@@ -325,12 +325,12 @@ namespace BaltieProject
             if (Klávesa == Keys.N)
             {
                 this.Panel.TextArea2D.AddText(" ne", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular));
-                if (DiagonalaKrychle > PoloměrZáchytu)
+                if (PoloměrOpsanéKoule > PoloměrZáchytu)
                 {
                     this.Panel.TextArea2D.AddText(". Správně, nevejde se tam!", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                     PočetVagonů += 1;
                 }
-                if (DiagonalaKrychle <= PoloměrZáchytu)
+                if (PoloměrOpsanéKoule <= PoloměrZáchytu)
                 {
                     this.Panel.TextArea2D.AddText(", ale vejde se tam.", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                 }
@@ -352,16 +352,16 @@ namespace BaltieProject
             float Výška;
             // Height of an equilateral triangle with side a is a·√3/2. For a = 6 it is ≈ 5.196.
             Výška = (KDTstranaa / 2) * Convert.ToSingle(Math.Sqrt(3));
-            float Poloměrkoulekrychlu;
+            float PoloměrVepsanéKružnice;
             // Inscribed circle radius is area divided by semiperimeter: (a·h/2)/(3a/2) = h/3. For
             // a = 6 it is ≈ 1.732.
-            Poloměrkoulekrychlu = (KDTstranaa * Výška) / 2 / ((3 * KDTstranaa) / 2);
+            PoloměrVepsanéKružnice = (KDTstranaa * Výška) / 2 / ((3 * KDTstranaa) / 2);
             float Náhoda;
             Náhoda = Convert.ToSingle(RandomGenerator.Next(0, 20) / 10f);
             float PoloměrZáchyt;
             // The shown circle radius ranges from the inradius - 1 to the inradius + 0.9. No sign
             // correction is applied here.
-            PoloměrZáchyt = Poloměrkoulekrychlu - 1 + Náhoda;
+            PoloměrZáchyt = PoloměrVepsanéKružnice - 1 + Náhoda;
             // The vertices are (0,0), (a/2,h) and (a,0), so the base lies on the x axis starting
             // at the origin.
             XSprite Trojúhelník = this.Panel.Primitives.AddTriangle(0, 0, 0, KDTstranaa / 2, Výška, 0, KDTstranaa, 0, 0, Color.FromArgb(255, 255, 255), false);
@@ -375,11 +375,11 @@ namespace BaltieProject
             if (Klávesa == Keys.A)
             {
                 this.Panel.TextArea2D.AddText(" ano", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
-                if (PoloměrZáchyt > Poloměrkoulekrychlu)
+                if (PoloměrZáchyt > PoloměrVepsanéKružnice)
                 {
                     this.Panel.TextArea2D.AddText(", ale není to pravda.", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                 }
-                if (PoloměrZáchyt <= Poloměrkoulekrychlu)
+                if (PoloměrZáchyt <= PoloměrVepsanéKružnice)
                 {
                     this.Panel.TextArea2D.AddText(". A je to pravda!", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                     PočetVagonů += 1;
@@ -388,12 +388,12 @@ namespace BaltieProject
             if (Klávesa == Keys.N)
             {
                 this.Panel.TextArea2D.AddText(" ne", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular));
-                if (PoloměrZáchyt > Poloměrkoulekrychlu)
+                if (PoloměrZáchyt > PoloměrVepsanéKružnice)
                 {
                     this.Panel.TextArea2D.AddText(". Správně, nevejde se tam!", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                     PočetVagonů += 1;
                 }
-                if (PoloměrZáchyt <= Poloměrkoulekrychlu)
+                if (PoloměrZáchyt <= PoloměrVepsanéKružnice)
                 {
                     this.Panel.TextArea2D.AddText(", ale vejde se tam.", XFontUtility.CreateFont("Microsoft Sans Serif", 21.75f, FontStyle.Regular), Color.FromArgb(255, 255, 255));
                 }
