@@ -215,7 +215,7 @@ namespace BaltieProject
             Poloměr = KDKkrychle / 2;
             float PoměrPolomeru;
             // Next(0, 20) yields 0..19, so this ratio is 0.0 to 1.9 in steps of 0.1.
-            PoměrPolomeru = Convert.ToSingle(RandomGenerator.Next(0, 20) / 10f);
+            PoměrPolomeru = RandomGenerator.Next(0, 20) / 10f;
             float PoloměrZáchytu;
             // The shown sphere radius ranges from r - 1 to r + 0.9. For a = 4, r = 2, so the
             // sphere radius is 1.0 to 2.9 and it fits only when it is 2.0 or less.
@@ -287,7 +287,7 @@ namespace BaltieProject
             // reaches this value.
             PoloměrOpsanéKoule = Convert.ToSingle((KDKkrychle * Math.Sqrt(3)) / 2); //Zde se koná výpočet poloměru koule opsané krychli
             float PoměrPolomeru;
-            PoměrPolomeru = Convert.ToSingle(RandomGenerator.Next(0, 20) / 10f);
+            PoměrPolomeru = RandomGenerator.Next(0, 20) / 10f;
             float PoloměrZáchytu;
             // The shown radius spans that radius - 1 to that radius + 0.9. For a = 4 that is about 2.46
             // to 4.36.
@@ -357,7 +357,7 @@ namespace BaltieProject
             // a = 6 it is ≈ 1.732.
             PoloměrVepsanéKružnice = (KDTstranaa * Výška) / 2 / ((3 * KDTstranaa) / 2);
             float Náhoda;
-            Náhoda = Convert.ToSingle(RandomGenerator.Next(0, 20) / 10f);
+            Náhoda = RandomGenerator.Next(0, 20) / 10f;
             float PoloměrZáchyt;
             // The shown circle radius ranges from the inradius - 1 to the inradius + 0.9. No sign
             // correction is applied here.
