@@ -666,7 +666,7 @@ namespace BaltieProject
         {
             // Builds one wagon from a body, a roof and four wheels. Vagon1 is the body, with the
             // other parts attached as children.
-            XSprite Subvagon = this.Panel.Primitives.AddBox(0, 0.1f, 0, 3, 1, 1, Color.FromArgb(132, 128, 104), true);
+            Vagon1 = this.Panel.Primitives.AddBox(0, 0.1f, 0, 3, 1, 1, Color.FromArgb(132, 128, 104), true);
             XSprite Kolo1 = this.Panel.Primitives.AddCylinder(0.5f, 0, 0.1f, 0.1f, 0.1f, 0.1f, 100, Color.FromArgb(102, 102, 102), true);
             Kolo1.SetOrientationDgr(90, 0, 0);
             XSprite Kolo2 = this.Panel.Primitives.AddCylinder(0.5f, 0, 0.9f, 0.1f, 0.1f, 0.1f, 100, Color.FromArgb(102, 102, 102), true);
@@ -676,7 +676,6 @@ namespace BaltieProject
             XSprite Kolo4 = this.Panel.Primitives.AddCylinder(2.5f, 0, 0.9f, 0.1f, 0.1f, 0.1f, 100, Color.FromArgb(102, 102, 102), true);
             Kolo4.SetOrientationDgr(90, 0, 0);
             XSprite Střecha = this.Panel.Primitives.AddBox(-0.1f, 1, -0.1f, 3.2f, 0.1f, 1.2f, Color.FromArgb(140, 46, 0), true);
-            Vagon1 = Subvagon;
             Vagon1.Add(Střecha);
             Vagon1.Add(Kolo1);
             Vagon1.Add(Kolo2);
