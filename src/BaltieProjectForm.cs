@@ -702,7 +702,7 @@ namespace BaltieProject
             // Places one sleeper every 0.5 units over that same span, 501 boxes in all.
             for (float f = -50; f <= 200; f += 0.5f)
             {
-                XSprite Jedna_výhybka = this.Panel.Primitives.AddBox(f, -0.1f, -0.1f, 0.1f, 0.1f, 2.18f, Color.FromArgb(205, 133, 63), true);
+                XSprite Pražec = this.Panel.Primitives.AddBox(f, -0.1f, -0.1f, 0.1f, 0.1f, 2.18f, Color.FromArgb(205, 133, 63), true);
             }
             // The conjured model moves at the same speed of 5 as the wagons.
             XSprite Odhaz = baltie0.Conjure("odhaduj.sgpm", 5, 0, 0);
