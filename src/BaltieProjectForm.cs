@@ -33,7 +33,7 @@ namespace BaltieProject
         /// <summary>
         /// Holds the last A or N answer. It is overwritten by every question.
         /// </summary>
-        Keys Klávesa = 0; //Klávesa uloží tu klávesu na kterou se má přejít
+        Keys Klávesa = Keys.None; //Klávesa uloží tu klávesu na kterou se má přejít
         Baltie baltie0; //Baltík
 
         #region Methods
